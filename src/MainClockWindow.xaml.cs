@@ -70,7 +70,8 @@ namespace clock
             }
 
             SetupClock(selected);
-            // The interval comes from the design loaded at startup.
+            // The interval comes from the design loaded at startup; item_Click resets it for a
+            // design chosen from the menu.
             _Timer = new System.Timers.Timer(_Clock.UpdateMs);
             _Timer.Elapsed += new ElapsedEventHandler(timer_Elapsed);
             _Timer.Enabled = true;
@@ -232,8 +233,8 @@ namespace clock
             MainGrid.ContextMenu = contextMenu;
         }
         /// <summary>
-        /// Rescans so that added or removed designs appear. Matching is by Name, so duplicate names
-        /// pick the first, and no match picks the first design.
+        /// Rescans so that added or removed designs appear. Matching is by Path, and no match picks
+        /// the first design.
         /// </summary>
         private void item_Click(object sender, RoutedEventArgs e)
         {
@@ -242,16 +243,16 @@ namespace clock
             SetMenu();
 
             ClockSetup setup = null;
-            // The name is read from the clicked item's tag, whose design may no longer exist after
+            // The path is read from the clicked item's tag, whose design may no longer exist after
             // the rescan.
-            string name = ((sender as MenuItem).Tag as ClockSetup).Name;
+            string path = ((sender as MenuItem).Tag as ClockSetup).Path;
 
             if (_Clocks.Count > 0)
             {
                 setup = _Clocks[0];
                 foreach (ClockSetup clock in _Clocks)
                 {
-                    if (clock.Name == name)
+                    if (clock.Path == path)
                     {
                         setup = clock;
                         break;
@@ -265,6 +266,7 @@ namespace clock
                 return;
             }
             SetupClock(setup);
+            _Timer.Interval = _Clock.UpdateMs;
         }
         private void pin_Click(object sender, RoutedEventArgs e)
         {
