@@ -19,6 +19,9 @@ namespace clock
         public int FaceHeight { get; set; }
         public string ImageRoot { get; set; }
 
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         public Image CreateImage(string path, out int w, out int h)
         {
             Image image = new Image();
@@ -42,8 +45,11 @@ namespace clock
             int newHeight = (int)(originalImage.Height * Scale);
 
             IntPtr ptr = originalImage.GetHbitmap();
+            originalImage.Dispose();
             var source = Imaging.CreateBitmapSourceFromHBitmap(ptr, IntPtr.Zero, Int32Rect.Empty,
                 BitmapSizeOptions.FromWidthAndHeight(newWidth, newHeight));
+            // The source holds its own copy of the pixels, so the GDI handle can go.
+            DeleteObject(ptr);
 
             // Callers lay out hands from these scaled sizes, not from the file's pixel size.
             w = newWidth;
