@@ -105,14 +105,14 @@ namespace clock
         /// </summary>
         public Image GetFaceImage()
         {
-            ClockImage ClockImage = new ClockImage();
-            ClockImage.Scale = Scale;
+            ClockImage clockImage = new ClockImage();
+            clockImage.Scale = Scale;
 
             XmlNode node = XmlDoc.SelectSingleNode("//Dial");
             // The Dial element and its image attribute are required; there is no default.
             string imageName = node.Attributes.GetNamedItem("image").Value;
             int w, h;
-            FaceImage = ClockImage.CreateImage(System.IO.Path.GetDirectoryName(Path) + "\\" + imageName, out w, out h);
+            FaceImage = clockImage.CreateImage(System.IO.Path.GetDirectoryName(Path) + "\\" + imageName, out w, out h);
             FaceWidth = w;
             FaceHeight = h;
             return FaceImage;
@@ -160,37 +160,37 @@ namespace clock
         /// </summary>
         private void GetUpdateTime(Hand hand)
         {
-            int sec = _UpdateMs;
+            int ms = _UpdateMs;
             switch (hand.Type)
             {
                 case "second":
-                    sec = 1000;
+                    ms = 1000;
                     if (hand.Precision > 0)
                     {
-                        sec = hand.Precision;
+                        ms = hand.Precision;
                     }
                     break;
                 case "minute":
-                    sec = 60 * 1000;
+                    ms = 60 * 1000;
                     if (hand.Precision > 0)
                     {
-                        sec = hand.Precision * 1000;
+                        ms = hand.Precision * 1000;
                     }
                     break;
                 case "hour":
                 case "24-hour":
-                    sec = 60 * 60 * 1000;
+                    ms = 60 * 60 * 1000;
                     if (hand.Precision > 0)
                     {
-                        sec = hand.Precision * 60 * 1000;
+                        ms = hand.Precision * 60 * 1000;
                     }
                     break;
                 case "weekday":
                 case "monthday":
-                    sec = 24 * 60 * 60 * 1000;
+                    ms = 24 * 60 * 60 * 1000;
                     if (hand.Precision > 0)
                     {
-                        sec = hand.Precision * 60 * 60 * 1000;
+                        ms = hand.Precision * 60 * 60 * 1000;
                     }
                     break;
                 // Static and unknown types leave the interval unchanged.
@@ -198,9 +198,9 @@ namespace clock
                     break;
 
             }
-            if (sec < _UpdateMs)
+            if (ms < _UpdateMs)
             {
-                _UpdateMs = sec;
+                _UpdateMs = ms;
             }
         }
     }

@@ -52,12 +52,12 @@ namespace clock
             Angle = ClockXml.GetIntValue(node, "angle", 0);
         }
 
-        public void LoadImage(int faceWidth, int faceHeight, string imagRootPath, double scale)
+        public void LoadImage(int faceWidth, int faceHeight, string imageRootPath, double scale)
         {
-            ClockImage ClockImage = new ClockImage();
-            ClockImage.Scale = scale;
+            ClockImage clockImage = new ClockImage();
+            clockImage.Scale = scale;
             int w, h;
-            ClockImage.LoadImage(_Image, imagRootPath + "\\" +  ImageName, out w, out h);
+            clockImage.LoadImage(_Image, imageRootPath + "\\" +  ImageName, out w, out h);
             // Puts the pivot (CenterX, CenterY in the image) at (OffsetX, OffsetY) on the face.
             // The right and bottom margins fill the rest of the face so the Grid neither stretches
             // nor centres the image. For example, face 400, offset 200, center 10 and width 20

@@ -51,8 +51,8 @@ namespace clock
             }
 
             // Designs are searched under the running executable's folder.
-            string code = Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
-            _Clocks = ClockSetup.FindClocks(code);
+            string basePath = Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
+            _Clocks = ClockSetup.FindClocks(basePath);
             SetMenu();
 
 
@@ -238,8 +238,8 @@ namespace clock
         /// </summary>
         private void item_Click(object sender, RoutedEventArgs e)
         {
-            string code = Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
-            _Clocks = ClockSetup.FindClocks(code);
+            string basePath = Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
+            _Clocks = ClockSetup.FindClocks(basePath);
             SetMenu();
 
             ClockSetup setup = null;
