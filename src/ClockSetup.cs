@@ -93,8 +93,7 @@ namespace clock
             // check children 
             foreach (string dir in Directory.GetDirectories(basePath))
             {
-                List<ClockSetup> subList = FindClocks(dir);
-                list.AddRange(subList);
+                list.AddRange(FindClocks(dir));
             }
             return list;
         }

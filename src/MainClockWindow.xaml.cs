@@ -98,7 +98,7 @@ namespace clock
             // Must precede GetHands, because Hand.FromXml scales positions with ClockXml.Scale.
             // GetScale must also run before GetFaceImage reads Scale.
             ClockXml.Scale = _Clock.GetScale(); 
-            _ClockImage.Scale = _Clock.GetScale(); ;
+            _ClockImage.Scale = _Clock.GetScale();
             _ClockImage.ImageRoot = Path.GetDirectoryName(clock.Path) + "\\";
 
             Image face = clock.GetFaceImage();
@@ -155,7 +155,7 @@ namespace clock
                                 break;
                             case "weekday":
                                 // 51.43 is about 360/7, with the hour of the day as the subunit.
-                                angle = CalculateAngle((int)time.DayOfWeek, (int)(time.Hour), hand.Precision, 51.43, 24);
+                                angle = CalculateAngle((int)time.DayOfWeek, time.Hour, hand.Precision, 51.43, 24);
                                 break;
                             case "monthday":
                                 // Reloads the image only when the date changes. The hand's Angle
@@ -198,7 +198,7 @@ namespace clock
             if (precision != 0)
             {
                 int subValue = (subunit / precision * precision);
-                unit = unit + (double)subValue / (double)subUnitsPerUnit;
+                unit = unit + (double)subValue / subUnitsPerUnit;
             }
             return unit * degreesPerUnit;
         }
